@@ -30,7 +30,7 @@ public class Arrow : MonoBehaviour {
 			Item item = PlayerData.Instance.ActiveItem;
 			if(item is Item_Weapon)
 				damage = ((Item_Weapon)item).Damage;
-			other.SendMessage("OnDamageTaken", damage , SendMessageOptions.DontRequireReceiver);
+			other.SendMessage("OnDamageTaken", (int)damage , SendMessageOptions.DontRequireReceiver);
 			msgSent = true;
 		}
 	}

@@ -29,8 +29,8 @@ public class EnemyAI : MonoBehaviour
 	Player player;
 	public bool playerAggressiveCheck;
 	private bool enemyDead = false;
-	private Transform playerTransform;
-	private Transform thisTransform;
+	protected Transform playerTransform;
+	protected Transform thisTransform;
 	Animation _animation;
 	AnimationState attack;
 
@@ -51,7 +51,7 @@ public class EnemyAI : MonoBehaviour
 	{
 		Messenger.RemoveListener("PlayerDeadImmediate", OnPlayerDead);
 	}
-	void Awake()
+	public virtual void Awake()
 	{
 		controller = GetComponent<CharacterController>();
 		direction = transform.TransformDirection(Vector3.forward);
@@ -112,7 +112,7 @@ public class EnemyAI : MonoBehaviour
 	/// Order matters: gravity may zero vertical speed before a jump is set, and IsBlocked reads the
 	/// flags from the previous frame's Move.
 	/// </summary>
-	void Update()
+	public virtual void Update()
 	{
 		ApplyGravity();
 		AIState();
@@ -164,7 +164,7 @@ public class EnemyAI : MonoBehaviour
 		f_lastTime = Time.time;
 		paces = 0;
 	}
-	public void AIState()
+	public virtual void AIState()
 	{
 		float distance = Vector3.Distance(playerTransform.position, thisTransform.position);
 		Vector3 realdirection = playerTransform.position - thisTransform.position;

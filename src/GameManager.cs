@@ -12,6 +12,7 @@ public class GameManager : MonoBehaviour {
         Messenger.AddListener("GameSettingsChanged", OnGameSettingsChanged);
         Messenger<Chest>.AddListener("ActiveChest", OnActiveChest);
         Messenger.AddListener("NonActiveChest", OnNonActiveChest);
+        Messenger.AddListener("PauseGame", OnPauseGame);
         
 	}
 	
@@ -20,6 +21,7 @@ public class GameManager : MonoBehaviour {
         Messenger.RemoveListener("GameSettingsChanged", OnGameSettingsChanged);
         Messenger<Chest>.RemoveListener("ActiveChest", OnActiveChest);
         Messenger.RemoveListener("NonActiveChest", OnNonActiveChest);
+        Messenger.RemoveListener("PauseGame", OnPauseGame);
         
 	}
     
@@ -29,6 +31,10 @@ public class GameManager : MonoBehaviour {
     
     void OnNonActiveChest() {
         PlayerData.Instance.ActiveChest = null;
+    }
+    
+    void OnPauseGame() {
+        Time.timeScale = (Time.timeScale == 0) ? 1 : 0;
     }
 	
 	void OnCreateEbony(Vector3 position) {

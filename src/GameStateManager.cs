@@ -91,7 +91,7 @@ public static class GameStateManager {
     /// Leaves the button's stored zone unchanged; use the overload below to record a position with
     /// the flag.
     /// </summary>
-    public static void SetInput (InputButtons inputButton, bool value) {
+    public static void SetInput (InputButtons inputButton, bool value = true) {
         isInput[(int)inputButton] = value;
     }
 
@@ -100,7 +100,7 @@ public static class GameStateManager {
         isInputZone[(int)inputButton] = pos;
     }
 
-    public static void SetInputDown (InputButtons inputButton, bool value) {
+    public static void SetInputDown (InputButtons inputButton, bool value = true) {
         isInputDown[(int)inputButton] = value;
     }
 

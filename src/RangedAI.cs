@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RangedAI : BaseAI {
+public class RangedAI : EnemyAI {
 	private Transform armRTransform;
 	public Vector3 rangeddirection = Vector3.zero;
 	public RangedAI ()

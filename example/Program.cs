@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// The start: builds the example scene and runs it for a number of frames (the first argument;
+/// 250 frames, five seconds of game time, by default). The scripts' Debug.Log lines are its output.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		int frames = args.Length > 0 ? int.Parse(args[0]) : 250;
+		ExampleScene.Build();
+		Engine.Run(frames);
+		Debug.Log("Ran " + frames + " frames; game time " + Time.time + " s");
+		return 0;
+	}
+}
