@@ -69,11 +69,16 @@ namespace UnityEngine
 		}
 
 		static System.Collections.Generic.Stack<Vector2> views = new System.Collections.Generic.Stack<Vector2>();
+		/// <summary>A press or drag on the vertical scrollbar, skin.verticalScrollbar.fixedWidth wide at the right, scrolls in proportion.</summary>
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
 			Vector2 mouse = Event.current.mousePosition;
 			views.Push(mouse);
-			Event.current.mousePosition = position.Contains(mouse) ? mouse - new Vector2(position.x, position.y) + scrollPosition : Outside;
+			Rect bar = new Rect(position.xMax - skin.verticalScrollbar.fixedWidth, position.y, skin.verticalScrollbar.fixedWidth, position.height);
+			bool onBar = viewRect.height > position.height && bar.Contains(mouse);
+			if (onBar && (Event.current.type == EventType.MouseDown || Event.current.type == EventType.MouseDrag))
+				scrollPosition.y = Mathf.Clamp01((mouse.y - position.y) / position.height) * (viewRect.height - position.height);
+			Event.current.mousePosition = position.Contains(mouse) && !onBar ? mouse - new Vector2(position.x, position.y) + scrollPosition : Outside;
 			return scrollPosition;
 		}
 		public static void EndScrollView() { Event.current.mousePosition = views.Pop(); }
