@@ -18,7 +18,8 @@ public static class ExampleScene
 		Engine.Assets = true;
 		BuildPrefabs();
 		Engine.Assets = false;
-		BuildScene();
+		Engine.Load(BuildScene);
+		BuildWorld();
 	}
 
 	static T Add<T>(GameObject go, System.Action<T> setup = null) where T : Component
@@ -173,6 +174,17 @@ public static class ExampleScene
 		Add<CraftingBar>(hud);
 		Add<ChestBar>(hud);
 
+		GameObject cloud = Make("Cloud", new Vector3(0, 6, 5));
+		Add<RageSpline>(Make("_Cloud", cloud.transform.position, cloud.transform), s => s.points.AddRange(new[] { new Vector3(-1, 0), new Vector3(0, 1), new Vector3(1, 0), new Vector3(0, -0.5f) }));
+		Add<Cloud>(cloud, c => { c.moveFreq = 1; c.xDelta = 0.5f; c.randomheadSize = new Vector2(1, 0.5f); });
+
+		Add<DeathTrigger>(Box(Make("DeathTrigger", new Vector3(0, -6), null), new Vector3(100, 1, 10), true).gameObject);
+		Add<TopBoundary>(Box(Make("TopBoundary", new Vector3(0, 7.5f), null), new Vector3(100, 1, 10)).gameObject);
+	}
+
+	/// <summary>The blocks, through Item.InstantiateBlock, and the enemy, once the scene's objects are awake.</summary>
+	static void BuildWorld()
+	{
 		WorldData.Instance.Map.Clear();
 		WorldData.Instance.LeftBound = -10.5f;
 		WorldData.Instance.RightBound = 10.5f;
@@ -182,15 +194,8 @@ public static class ExampleScene
 		Place(3, new Vector3(-8, 1), floor);
 		Place(54, new Vector3(4, 1), floor);
 
-		GameObject cloud = Make("Cloud", new Vector3(0, 6, 5));
-		Add<RageSpline>(Make("_Cloud", cloud.transform.position, cloud.transform), s => s.points.AddRange(new[] { new Vector3(-1, 0), new Vector3(0, 1), new Vector3(1, 0), new Vector3(0, -0.5f) }));
-		Add<Cloud>(cloud, c => { c.moveFreq = 1; c.xDelta = 0.5f; c.randomheadSize = new Vector2(1, 0.5f); });
-
 		GameObject ebonyPrefab = (GameObject)Resources.Load("Ebony");
 		Object.Instantiate(ebonyPrefab, new Vector3(-6, 0, 0) + ebonyPrefab.transform.position, ebonyPrefab.transform.rotation);
-
-		Add<DeathTrigger>(Box(Make("DeathTrigger", new Vector3(0, -6), null), new Vector3(100, 1, 10), true).gameObject);
-		Add<TopBoundary>(Box(Make("TopBoundary", new Vector3(0, 7.5f), null), new Vector3(100, 1, 10)).gameObject);
 	}
 
 	/// <summary>A block of the item at the cell, through Item.InstantiateBlock, recorded in WorldData.</summary>

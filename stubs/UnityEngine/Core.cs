@@ -236,13 +236,30 @@ namespace UnityEngine
 			Random.generator = new System.Random(1);
 		}
 
+		static List<Component> loading;
+
+		/// <summary>Loads a scene as Unity does: the objects that build makes get Awake, then OnEnable, once all are there with their settings.</summary>
+		public static void Load(Action build)
+		{
+			loading = new List<Component>();
+			build();
+			List<Component> added = loading;
+			loading = null;
+			Awaken(added);
+		}
+
 		internal static void Register(Component c)
 		{
-			MonoBehaviour b = c as MonoBehaviour;
-			if (!b || c.gameObject.asset) return;
-			behaviours.Add(b);
-			Call(b, "Awake", null, false);
-			Call(b, "OnEnable", null, false);
+			if (!(c is MonoBehaviour) || c.gameObject.asset) return;
+			if (loading != null) { loading.Add(c); return; }
+			Awaken(new List<Component> { c });
+		}
+
+		static void Awaken(List<Component> added)
+		{
+			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) behaviours.Add(b);
+			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) if (b) Call(b, "Awake", null, false);
+			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) if (b) Call(b, "OnEnable", null, false);
 		}
 
 		internal static bool Live(MonoBehaviour b) { return b && b.enabled && b.gameObject.activeInHierarchy; }
@@ -367,9 +384,7 @@ namespace UnityEngine
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) behaviours.Add(b);
-			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) Call(b, "Awake", null, false);
-			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) if (b) Call(b, "OnEnable", null, false);
+			Awaken(added);
 			return copy;
 		}
 
