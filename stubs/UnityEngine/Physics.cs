@@ -116,11 +116,12 @@ namespace UnityEngine
 		const float Skin = 1e-3f;
 		internal static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
 
-		static bool Overlap(Vector3 aMin, Vector3 aMax, Collider b)
+		/// <summary>Overlap by more than the skin; a negative skin counts boxes that touch.</summary>
+		static bool Overlap(Vector3 aMin, Vector3 aMax, Collider b, float skin = Skin)
 		{
 			Vector3 bMin = b.Min, bMax = b.Max;
 			for (int i = 0; i < 3; i++)
-				if (aMin[i] >= bMax[i] - Skin || aMax[i] <= bMin[i] + Skin) return false;
+				if (aMin[i] >= bMax[i] - skin || aMax[i] <= bMin[i] + skin) return false;
 			return true;
 		}
 
@@ -231,11 +232,12 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Length; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (a.Root == b.Root || !Overlap(a.Min, a.Max, b) || !(HasBody(a) || HasBody(b))) continue;
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (a.Root == b.Root || !Overlap(a.Min, a.Max, b, trigger ? Skin : -Skin) || !(HasBody(a) || HasBody(b))) continue;
 					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (contacts.Contains(pair)) continue;
-					if (a.isTrigger || b.isTrigger)
+					if (trigger)
 					{
 						a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
 						b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
