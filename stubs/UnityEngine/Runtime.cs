@@ -123,7 +123,6 @@ namespace UnityEngine
 	/// <summary>Shares its materials with the prefab it was copied from until material or materials is read: then it gets its own copies.</summary>
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material[] sharedMaterials = new Material[] { new Material() };
 		[NonSerialized] bool instanced;
 		public Material[] materials
