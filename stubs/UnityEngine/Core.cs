@@ -137,7 +137,19 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
+		bool _enabled = true;
+		/// <summary>Turning a live script off or on calls its OnDisable or OnEnable.</summary>
+		public bool enabled
+		{
+			get { return _enabled; }
+			set
+			{
+				if (_enabled == value) return;
+				_enabled = value;
+				MonoBehaviour b = this as MonoBehaviour;
+				if (b && Engine.behaviours.Contains(b)) Engine.Call(b, value ? "OnEnable" : "OnDisable", null, false);
+			}
+		}
 	}
 
 	public class Coroutine
@@ -256,7 +268,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) behaviours.Add(b);
 			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) if (b) Call(b, "Awake", null, false);
-			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) if (b) Call(b, "OnEnable", null, false);
+			foreach (MonoBehaviour b in added.OfType<MonoBehaviour>()) if (b && b.enabled) Call(b, "OnEnable", null, false);
 		}
 
 		internal static bool Live(MonoBehaviour b) { return b && b.enabled && b.gameObject.activeInHierarchy; }
