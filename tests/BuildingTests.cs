@@ -121,7 +121,7 @@ public class BuildingTests
 		Play.Find("Player").transform.position = new Vector3(0, 1.5f, 0);
 
 		// With no direction it digs below; the player falls into the hole onto the loot.
-		for (int i = 0; i < 300 && Play.Count(2) == 0; i++) Play.Frames(1);
+		Play.Until(() => Play.Count(2) > 0, 300);
 		Input.touches.Clear();
 		Assert.Equal(1, Play.Count(2));
 		Assert.DoesNotContain(Physics.RaycastAll(new Ray(new Vector3(0, 0, -10), Vector3.forward)), h => h.transform.GetComponent<Lootable>());

@@ -13,14 +13,6 @@ public class CombatTests
 		return enemy.GetComponent<EnemyAI>();
 	}
 
-	/// <summary>Frames until the condition holds, at most the given number; how many it took.</summary>
-	static int Until(System.Func<bool> done, int most)
-	{
-		int n = 0;
-		while (!done() && n < most) { Play.Frames(1); n++; }
-		return n;
-	}
-
 	[Fact]
 	public void TheBowFiresArrowsWithTheReloadAndForceOfThePressAndTheBow()
 	{
@@ -31,7 +23,7 @@ public class CombatTests
 		Input.mouseHeld = true;
 
 		// Iron Bow: reload (0.5 + 0.3 * 2) * 0.8 = 0.88 s, force (500 + 300) * 1.2 = 960.
-		int frames = Until(() => Play.Find("arrow(Clone)"), 100);
+		int frames = Play.Until(() => Play.Find("arrow(Clone)"), 100);
 		Assert.InRange(frames, 43, 46);
 		Assert.Equal(0.3f, Play.Get<Bow>("Iron Bow").Distance, 3);
 		Assert.Equal(960 * 0.02f, Play.Get<Rigidbody>("arrow(Clone)").velocity.x, 2);
@@ -59,14 +51,14 @@ public class CombatTests
 		Input.mousePosition = AimRight;
 		Input.mouseHeld = true;
 
-		Until(() => damage.Health < 30, 100);
+		Play.Until(() => damage.Health < 30, 100);
 		Assert.Equal(20, damage.Health);
 		Assert.Equal("10", Play.Find("DamageText(Clone)").guiText.text);
 		Assert.True(Play.Get<ParticleEmitter>("BloodParticles").emit);
 		Play.Frames(10);
 		Assert.False(Play.Get<ParticleEmitter>("BloodParticles").emit);
 
-		Until(() => Play.Find("EbonyDead(Clone)"), 200);
+		Play.Until(() => Play.Find("EbonyDead(Clone)"), 200);
 		Assert.False(enemy);
 		Assert.Equal(new Vector3(3, 1.5f, 0), Play.Find("EbonyDead(Clone)").transform.position);
 	}
@@ -78,7 +70,7 @@ public class CombatTests
 		EnemyAI enemy = Enemy(new Vector3(-6, 1.5f, 0));
 		Play.Frames(25);
 		Assert.Equal(-4f, enemy.transform.position.x, 1);
-		Until(() => enemy.aiState == EnemyAI.AIStates.Attacking, 50);
+		Play.Until(() => enemy.aiState == EnemyAI.AIStates.Attacking, 50);
 		Play.Frames(45);
 		Assert.Equal(100, Play.Player.health);
 		Play.Frames(10);
@@ -107,11 +99,11 @@ public class CombatTests
 		Assert.Equal(90, Play.Player.health);
 
 		enemy.transform.position = new Vector3(-8, 1.5f, 0);
-		Until(() => enemy.aiState == EnemyAI.AIStates.Stalking, 5);
+		Play.Until(() => enemy.aiState == EnemyAI.AIStates.Stalking, 5);
 		Assert.Equal(EnemyAI.AIStates.Stalking, enemy.aiState);
 		// Ten seconds from the attack, which restarted the stalking timer.
 		float left = 10 - (Time.time - 2.04f);
-		Assert.InRange(Until(() => enemy.aiState == EnemyAI.AIStates.Pacing, 600), left / 0.02f - 2, left / 0.02f + 2);
+		Assert.InRange(Play.Until(() => enemy.aiState == EnemyAI.AIStates.Pacing, 600), left / 0.02f - 2, left / 0.02f + 2);
 	}
 
 	[Fact]
@@ -120,7 +112,7 @@ public class CombatTests
 		Play.Scene(true);
 		ExampleScene.Place(1, new Vector3(-4, 1), null);
 		EnemyAI enemy = Enemy(new Vector3(-5, 1.5f, 0));
-		Until(() => enemy.direction.x < 0 || enemy.transform.position.y > 1.8f, 200);
+		Play.Until(() => enemy.direction.x < 0 || enemy.transform.position.y > 1.8f, 200);
 		Assert.True(enemy.direction.x < 0 || enemy.transform.position.y > 1.8f);
 
 		enemy.transform.position = new Vector3(-8, 1.5f, 0);
@@ -166,11 +158,11 @@ public class CombatTests
 		Play.Frames(11);
 		Assert.Equal(-5 + 0.02f * 4 * 11, go.transform.position.x, 2);
 		Assert.Equal(1.5f, go.transform.position.y, 2);
-		Until(() => ai.direction == -1, 50);
+		Play.Until(() => ai.direction == -1, 50);
 		Assert.InRange(go.transform.position.x, -2.6f, -2.4f);
 
 		ai.aiState = EnemyRigidAI.AIStates.Pacing;
-		Until(() => ai.paces > 0, 200);
+		Play.Until(() => ai.paces > 0, 200);
 		Assert.Equal(1, ai.paces);
 
 		go.transform.position = new Vector3(-7, 1.5f, 0);
@@ -183,9 +175,9 @@ public class CombatTests
 		GameObject wall = new GameObject("turn");
 		wall.transform.position = new Vector3(-3.5f, 1.5f, 0);
 		wall.AddComponent<BoxCollider>().isTrigger = true;
-		Until(() => go.transform.position.x > -5f, 50);
+		Play.Until(() => go.transform.position.x > -5f, 50);
 		Assert.Equal(1, ai.direction);
-		Until(() => ai.direction == -1, 50);
+		Play.Until(() => ai.direction == -1, 50);
 		Assert.InRange(go.transform.position.x, -4.5f, -4.3f);
 	}
 

@@ -18,6 +18,14 @@ static class Play
 	public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 	public static Player Player { get { return Get<Player>("Player"); } }
 
+	/// <summary>Frames until the condition holds, at most the given number; how many it took.</summary>
+	public static int Until(System.Func<bool> done, int most)
+	{
+		int n = 0;
+		while (!done() && n < most) { Engine.Run(1); n++; }
+		return n;
+	}
+
 	/// <summary>Holds the mouse at a screen point (y from the bottom) for the given frames, then lets go for one.</summary>
 	public static void Hold(Vector2 at, int frames = 1)
 	{

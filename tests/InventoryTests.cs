@@ -68,7 +68,7 @@ public class InventoryTests
 	{
 		Input.mousePosition = new Vector2(buttonX, 50);
 		Input.mouseHeld = true;
-		for (int i = 0; i < 100 && !done(); i++) Play.Frames(1);
+		Play.Until(done, 100);
 		Input.mouseHeld = false;
 		Play.Frames(1);
 	}

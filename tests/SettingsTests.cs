@@ -86,12 +86,12 @@ public class SettingsTests
 		Play.Frames(1);
 		Input.mousePosition = new Vector2(155, 50);
 		Input.mouseHeld = true;
-		while (Play.Find("Player").transform.position.x < 3) Play.Frames(1);
+		Play.Until(() => Play.Find("Player").transform.position.x >= 3, 100);
 		Assert.False(boxcollider.active);
 		Assert.True(door.GetComponent<Animation>().IsPlaying("open"));
 
 		Input.mousePosition = new Vector2(70, 50);
-		while (Play.Find("Player").transform.position.x > 1) Play.Frames(1);
+		Play.Until(() => Play.Find("Player").transform.position.x <= 1, 100);
 		Assert.True(boxcollider.active);
 		Assert.True(door.GetComponent<Animation>().IsPlaying("close"));
 	}

@@ -226,13 +226,15 @@ namespace UnityEngine
 				if ((flags & (CollisionFlags.Above | CollisionFlags.Below)) != 0) body.velocity.y = 0;
 			}
 			Collider[] all = Colliders();
+			Transform[] roots = all.Select(c => c.Root).ToArray();
+			bool[] bodies = all.Select(HasBody).ToArray();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			for (int i = 0; i < all.Length; i++)
 				for (int j = i + 1; j < all.Length; j++)
 				{
 					Collider a = all[i], b = all[j];
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (a.Root == b.Root || !Overlap(a.Min, a.Max, b, trigger ? Skin : -Skin) || !(HasBody(a) || HasBody(b))) continue;
+					if (roots[i] == roots[j] || !(bodies[i] || bodies[j]) || !Overlap(a.Min, a.Max, b, trigger ? Skin : -Skin)) continue;
 					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (contacts.Contains(pair)) continue;
