@@ -11,6 +11,7 @@ public static class Program
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 250;
 		ExampleScene.Build();
 		Engine.Run(frames);
+		Engine.Quit();
 		Debug.Log("Ran " + frames + " frames, " + Time.time + " s of game time; the player's health: " + GameObject.Find("Player").GetComponent<Player>().health);
 		return 0;
 	}

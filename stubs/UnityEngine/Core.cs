@@ -281,15 +281,7 @@ namespace UnityEngine
 				Time.deltaTime = FixedStep * Time.timeScale;
 				Time.time += Time.deltaTime;
 				Input.BeginFrame();
-				foreach (MonoBehaviour b in behaviours.ToArray())
-				{
-					if (!Live(b) || b.started) continue;
-					b.started = true;
-					MethodInfo start = Find(b.GetType(), "Start");
-					if (start == null) continue;
-					IEnumerator routine = Invoke(b, start, null) as IEnumerator;
-					if (routine != null) b.StartCoroutine(routine);
-				}
+				StartNew();
 				Phase("FixedUpdate");
 				Phase("Update");
 				foreach (Coroutine c in coroutines.ToArray())
@@ -301,11 +293,29 @@ namespace UnityEngine
 				}
 				Phase("LateUpdate");
 				foreach (Animation a in Each<Animation>()) a.Advance(Time.deltaTime);
+				StartNew();
 				Physics.Simulate(Time.deltaTime);
 				Phase("OnGUI");
 				Input.EndFrame();
 			}
 		}
+
+		/// <summary>Start for the live behaviours that have not had it: before their first update or physics message.</summary>
+		static void StartNew()
+		{
+			foreach (MonoBehaviour b in behaviours.ToArray())
+			{
+				if (!Live(b) || b.started) continue;
+				b.started = true;
+				MethodInfo start = Find(b.GetType(), "Start");
+				if (start == null) continue;
+				IEnumerator routine = Invoke(b, start, null) as IEnumerator;
+				if (routine != null) b.StartCoroutine(routine);
+			}
+		}
+
+		/// <summary>The program quits: the live behaviours get OnApplicationQuit.</summary>
+		public static void Quit() { Phase("OnApplicationQuit"); }
 
 		static void Phase(string method)
 		{
