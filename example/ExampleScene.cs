@@ -74,7 +74,7 @@ public static class ExampleScene
 			Resources.assets["Item/Mesh/" + mesh] = item;
 		}
 
-		// Faces right: EnemyAI starts walking along its forward.
+		// Faces right, toward the player from where the world places it.
 		GameObject ebony = Make("Ebony", new Vector3(0, 1.5f, 0), null, "Enemy");
 		ebony.transform.rotation = Quaternion.LookRotation(Vector3.right);
 		Make("BloodParticles", ebony.transform.position, ebony.transform).AddComponent<ParticleEmitter>();

@@ -61,7 +61,7 @@ public class ChestBar : MonoBehaviour {
             GameStateManager.Dragging = true;    
         }
         
-        float sliderheight = (PlayerData.Instance.ActiveChest.InventorySize / actionbarwidth) * buttonHeight;
+        float sliderheight = ((PlayerData.Instance.ActiveChest.InventorySize + actionbarwidth - 1) / actionbarwidth) * buttonHeight;
         _craftingWindowSlider = GUI.BeginScrollView(new Rect(0, _topoffset, _craftingWindowRect.width, _craftingWindowRect.height-_topoffset),
                                                         _craftingWindowSlider,
                                                         new Rect(0, 0, buttonWidth, sliderheight));

@@ -59,14 +59,17 @@ public class CraftingBar : MonoBehaviour {
                 //check for items
                 bool itemFound = false;
                 foreach (ItemQty itemQty in item.CraftList) {
-                    // Ingredients are removed in CraftList order. The first one that Remove
-                    // reports as missing stops the crafting.
-                    itemFound = PlayerData.Instance.Remove(itemQty.ItemID, itemQty.Qty);
+                    // Every ingredient is checked before any is removed. The first one that is
+                    // missing stops the crafting with nothing taken.
+                    itemFound = PlayerData.Instance.ItemQtyExists(itemQty);
                     if (!itemFound) {
                         // BeginScrollView must be closed before leaving the window function.
                         GUI.EndScrollView();
                         return;
                     }
+                }
+                foreach (ItemQty itemQty in item.CraftList) {
+                    PlayerData.Instance.Remove(itemQty.ItemID, itemQty.Qty);
                 }
                 //craft item 
                 PlayerData.Instance.Add(item.ItemID);

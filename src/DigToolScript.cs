@@ -224,7 +224,8 @@ public class DigToolScript : MonoBehaviour
 
 
 		Vector2[] newUVs = new Vector2[verts.Length - quadVertCount];
-		Array.Copy(uv, newUVs, verts.Length - quadVertCount);
+		Array.Copy(uv, newUVs, quadStartIndex);
+		Array.Copy(uv, quadEndIndex, newUVs, quadStartIndex, verts.Length - quadEndIndex);
 
 		// repopulate vertices...
 		Vector3[] newVerts = new Vector3[verts.Length - quadVertCount];
@@ -264,7 +265,6 @@ public class DigToolScript : MonoBehaviour
 		mesh.uv = newUVs;
 		mesh.RecalculateNormals();
 		mesh.RecalculateBounds();
-		mesh.Optimize();
 		// Setting null and then the mesh again makes the collider rebuild from the changed mesh.
 		collider.sharedMesh = null;
 		collider.sharedMesh = mesh;

@@ -204,6 +204,7 @@ public class EnemyAI : MonoBehaviour
 				break;
 			case AIStates.Stalking:
 				speed = stalkSpeed;
+				direction = realdirection;
 				if (distance < attackDistance)
 				{
 					if (!Passive())
@@ -226,7 +227,7 @@ public class EnemyAI : MonoBehaviour
 				speed = 0;
 				direction = realdirection;
 				Attack();
-				if (distance > 2.5f)
+				if (distance > attackDistance)
 				{
 					aiState = AIStates.Stalking;
 					speed = walkSpeed;

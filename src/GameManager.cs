@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour {
        
 	}
 
-    void OnAppplicationPause() {
+    void OnApplicationPause() {
         Debug.Log ("Application Paused");
     }
     

@@ -23,10 +23,10 @@ public class DamageText : MonoBehaviour {
 	
     IEnumerator Fade(float startLevel, float endLevel, float time) {
     float speed = 1.0f/time;
+        Material mat = new Material(guiText.font.material);
         // t runs from 0 to 1 over fadeDuration seconds, taking alpha from startLevel to endLevel.
         for (float t = 0.0f; t < 1.0; t+=Time.deltaTime*speed) {
 	        float a = Mathf.Lerp(startLevel, endLevel, t);
-            Material mat = new Material(guiText.font.material);
     	    mat.color = new Color(guiText.font.material.color.r,
         	                       guiText.font.material.color.g,
             	                   guiText.font.material.color.b, a);

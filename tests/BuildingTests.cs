@@ -134,17 +134,19 @@ public class BuildingTests
 		GameObject combined = new GameObject("CombinedMesh");
 		combined.transform.parent = new GameObject("Mud Block_Parent").transform;
 		Mesh mesh = new Mesh();
-		mesh.vertices = Enumerable.Range(0, 48).Select(i => new Vector3((i < 24 ? 1 : 2) + ((i & 1) == 0 ? -0.5f : 0.5f), 1 + ((i & 2) == 0 ? -0.5f : 0.5f), -0.5f)).ToArray();
-		mesh.triangles = Enumerable.Range(0, 72).Select(i => (i / 36) * 24 + new[] { 0, 2, 1, 1, 2, 3 }[i % 6] + 4 * ((i % 36) / 6)).ToArray();
-		mesh.uv = new Vector2[48];
+		mesh.vertices = Enumerable.Range(0, 72).Select(i => new Vector3(1 + i / 24 + ((i & 1) == 0 ? -0.5f : 0.5f), 1 + ((i & 2) == 0 ? -0.5f : 0.5f), -0.5f)).ToArray();
+		mesh.triangles = Enumerable.Range(0, 108).Select(i => (i / 36) * 24 + new[] { 0, 2, 1, 1, 2, 3 }[i % 6] + 4 * ((i % 36) / 6)).ToArray();
+		mesh.uv = Enumerable.Range(0, 72).Select(i => new Vector2(i, 0)).ToArray();
 		combined.AddComponent<MeshCollider>().sharedMesh = mesh;
 		combined.AddComponent<MeshFilter>().mesh = mesh;
 		HoldItem(80);
 
 		PressAt(2.2f, 1.1f);
-		Assert.Equal(24, mesh.vertices.Length);
-		Assert.Equal(36, mesh.triangles.Length);
+		Assert.Equal(48, mesh.vertices.Length);
+		Assert.Equal(72, mesh.triangles.Length);
 		Assert.Equal(0.5f, mesh.vertices[0].x);
+		Assert.Equal(2.5f, mesh.vertices[24].x);
+		Assert.Equal(new Vector2(48, 0), mesh.uv[24]);
 		GameObject placed = Play.Find("Mud Block");
 		Assert.Equal(new Vector3(2, 1, 0), placed.transform.position);
 		Assert.Same(combined.transform.parent, placed.transform.parent);

@@ -67,7 +67,10 @@ public class CombatTests
 	public void TheEnemyStalksAttacksOncePerClipAndPacesWhenThePlayerDies()
 	{
 		Play.Scene(true);
-		EnemyAI enemy = Enemy(new Vector3(-6, 1.5f, 0));
+		EnemyAI enemy = Enemy(new Vector3(6, 1.5f, 0));
+		Play.Frames(25);
+		Assert.Equal(4f, enemy.transform.position.x, 1);
+		enemy.transform.position = new Vector3(-6, 1.5f, 0);
 		Play.Frames(25);
 		Assert.Equal(-4f, enemy.transform.position.x, 1);
 		Play.Until(() => enemy.aiState == EnemyAI.AIStates.Attacking, 50);

@@ -113,7 +113,10 @@ public class SettingsTests
 		Play.Frames(25);
 		Assert.InRange(text.transform.position.y, 0.58f, 0.59f);
 		Assert.Equal(0.5f, text.guiText.material.color.a, 1);
-		Play.Frames(30);
+		Material faded = text.guiText.material;
+		Play.Frames(1);
+		Assert.Same(faded, text.guiText.material);
+		Play.Frames(29);
 		Assert.False(text);
 
 		GameObject crate = new GameObject("Crate");
