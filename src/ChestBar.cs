@@ -5,7 +5,7 @@ public class ChestBar : MonoBehaviour {
     /// Shares ID 0 with the crafting window. The two never draw together, because this one needs an
     /// active chest and the other needs none.
     /// </summary>
-    private const int CRAFTING_WINDOW_ID = 0;
+    private const int CHEST_WINDOW_ID = 0;
     
     public GUISkin skin;
     
@@ -19,8 +19,8 @@ public class ChestBar : MonoBehaviour {
     public float buttonHeight;
     float _topoffset;
     
-    Rect _craftingWindowRect = new Rect(0,0,0,0);
-    private Vector2 _craftingWindowSlider = Vector2.zero;
+    Rect _chestWindowRect = new Rect(0,0,0,0);
+    private Vector2 _chestWindowSlider = Vector2.zero;
     
     private int actionbarwidth = 8;
     // Use this for initialization
@@ -46,12 +46,12 @@ public class ChestBar : MonoBehaviour {
         GUI.skin.verticalScrollbar.fixedWidth = buttonWidth;
         
         if (GameStateManager.InventoryOpen && PlayerData.Instance.ActiveChest != null) {
-            _craftingWindowRect = GUI.Window(CRAFTING_WINDOW_ID, new Rect(0, craftingWindowTop,  craftingWindowWidth,  craftingWindowHeight), CraftingWindow, PlayerData.Instance.ActiveChest.name);
+            _chestWindowRect = GUI.Window(CHEST_WINDOW_ID, new Rect(0, craftingWindowTop,  craftingWindowWidth,  craftingWindowHeight), ChestWindow, PlayerData.Instance.ActiveChest.name);
             int statusHeight = (int)GUI.skin.GetStyle("box").CalcSize(new GUIContent("XSomeTextHereX")).y;
             
         }
     }
-    void CraftingWindow(int id) {
+    void ChestWindow(int id) {
         // Drag state is set for the whole window before the slots are checked, so a press anywhere
         // in the window starts a drag.
         if (Event.current.type == EventType.MouseUp) {
@@ -62,8 +62,8 @@ public class ChestBar : MonoBehaviour {
         }
         
         float sliderheight = ((PlayerData.Instance.ActiveChest.InventorySize + actionbarwidth - 1) / actionbarwidth) * buttonHeight;
-        _craftingWindowSlider = GUI.BeginScrollView(new Rect(0, _topoffset, _craftingWindowRect.width, _craftingWindowRect.height-_topoffset),
-                                                        _craftingWindowSlider,
+        _chestWindowSlider = GUI.BeginScrollView(new Rect(0, _topoffset, _chestWindowRect.width, _chestWindowRect.height-_topoffset),
+                                                        _chestWindowSlider,
                                                         new Rect(0, 0, buttonWidth, sliderheight));
         int x = 0;
         int y = 0;
