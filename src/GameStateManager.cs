@@ -13,7 +13,7 @@ using System;
 public static class GameStateManager {
     public enum GameStates { MainMenu, InGame, GameOver };
     public static bool[] isInput, isInputDown, isInputUp;
-    public static Vector3[] isInputZone;
+    public static Vector3[] inputZone;
     public static GameStates gameState;
     private static float startGameTime = 0;
     public enum InputButtons { Left, Right, Down, Jump, Action, Inventory, ActionZone, Pause };
@@ -26,7 +26,7 @@ public static class GameStateManager {
         isInput = new bool[Enum.GetValues(typeof(InputButtons)).Length];
         isInputDown = new bool[Enum.GetValues(typeof(InputButtons)).Length];
         isInputUp = new bool[Enum.GetValues(typeof(InputButtons)).Length];
-        isInputZone = new Vector3[Enum.GetValues(typeof(InputButtons)).Length];
+        inputZone = new Vector3[Enum.GetValues(typeof(InputButtons)).Length];
         ResetInputs();
     }
 
@@ -72,7 +72,7 @@ public static class GameStateManager {
     }
 
     public static Vector3 GetZone(InputButtons inputButton) {
-        return isInputZone[(int)inputButton];
+        return inputZone[(int)inputButton];
     }
 
     public static bool GetInput (InputButtons inputButton) {
@@ -97,7 +97,7 @@ public static class GameStateManager {
 
     public static void SetInput (InputButtons inputButton, bool value, Vector3 pos) {
         isInput[(int)inputButton] = value;
-        isInputZone[(int)inputButton] = pos;
+        inputZone[(int)inputButton] = pos;
     }
 
     public static void SetInputDown (InputButtons inputButton, bool value = true) {
