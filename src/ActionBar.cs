@@ -28,8 +28,8 @@ public class ActionBar : MonoBehaviour
 			Debug.Log("Must have player script attached");
 		}
 		// Scaled from an 800x480 layout with 80 px buttons; 1600x960 gives 160x160.
-		buttonWidth = (Screen.width / (float)800) * 80;
-		buttonHeight = (Screen.height / (float)480) * 80;
+		buttonWidth = (Screen.width / 800f) * 80;
+		buttonHeight = (Screen.height / 480f) * 80;
 
 		Rect rect = inventoryButton.pixelInset;
 		// The inventory and pause buttons sit just after the 8 slots of the first row.

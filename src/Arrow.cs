@@ -5,7 +5,7 @@ public class Arrow : MonoBehaviour {
 	private bool msgSent;
 	// Use this for initialization
 	void Start () {
-		rb = ((Rigidbody)rigidbody);
+		rb = rigidbody;
 		msgSent = false;
 	}
 
@@ -21,7 +21,7 @@ public class Arrow : MonoBehaviour {
 		// One damage message per arrow, even after it sticks and re-enters triggers.
 		if (!msgSent) {
 
-			float damage = 10.0f;
+			int damage = 10;
 			Debug.Log("Arrow Collided with " + other.name);
 			rb.velocity = Vector3.zero;
 			rb.useGravity = false;
@@ -30,7 +30,7 @@ public class Arrow : MonoBehaviour {
 			Item item = PlayerData.Instance.ActiveItem;
 			if(item is Item_Weapon)
 				damage = ((Item_Weapon)item).Damage;
-			other.SendMessage("OnDamageTaken", (int)damage , SendMessageOptions.DontRequireReceiver);
+			other.SendMessage("OnDamageTaken", damage , SendMessageOptions.DontRequireReceiver);
 			msgSent = true;
 		}
 	}

@@ -32,13 +32,13 @@ public class DigScript : MonoBehaviour {
 		float _size = 1f/numFrames;
 		// Crack frame index: with 4 frames and MaxHealth 100, health 60 gives 4 - 2 - 1 = 1 and
 		// health 10 gives 3.
-		int _offset = numFrames-(int)(Health * ((float)numFrames/(float)MaxHealth))-1;
+		int _offset = numFrames-(int)(Health * ((float)numFrames/MaxHealth))-1;
 		
 		if(renderer){
 			if(UseFade){
 				Color c = renderer.material.color;
 				// Opacity falls linearly with remaining health.
-				c.a = (float)Health/(float)MaxHealth;
+				c.a = (float)Health/MaxHealth;
 				renderer.material.color = c;
 				Debug.Log("ColorAlpha:" + renderer.material.color.a);
 			}else{
@@ -52,7 +52,7 @@ public class DigScript : MonoBehaviour {
 			if(meshRenderer){
 				if(UseFade){
 					Color c = meshRenderer.material.color;
-					c.a = (float)Health/(float)MaxHealth;
+					c.a = (float)Health/MaxHealth;
 					meshRenderer.material.color = c;
 					Debug.Log("ColorAlpha:" + meshRenderer.material.color.a);
 				}else{

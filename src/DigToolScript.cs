@@ -43,7 +43,7 @@ public class DigToolScript : MonoBehaviour
 			float ZoneDistance = 3f;
 			Vector3 pos = GameStateManager.GetZone(GameStateManager.InputButtons.ActionZone);
 			Vector3 mouseProjectPos = Camera.mainCamera.ScreenToWorldPoint(pos);
-			Vector3 Player_pos = player.transform.position;
+			Vector3 Player_pos = player.position;
 			// Only X and Y count, so the reach is measured in the 2D plane whatever the depths.
 			float distance = Mathf.Abs(Vector2.Distance(new Vector2(mouseProjectPos.x, mouseProjectPos.y), new Vector2(Player_pos.x, Player_pos.y)));
 			if (distance < ZoneDistance)
@@ -62,7 +62,7 @@ public class DigToolScript : MonoBehaviour
 	/// </summary>
 	public void AutoDig()
 	{
-		Vector3 Player_pos = player.transform.position;
+		Vector3 Player_pos = player.position;
 		Debug.Log("Left:" + GameStateManager.GetInput(GameStateManager.InputButtons.Left));
 		if (GameStateManager.GetInput(GameStateManager.InputButtons.Left))
 		{

@@ -30,7 +30,7 @@ public class Door : MonoBehaviour
             _animation.CrossFade ("open");
             // Disabling the solid collider lets the player walk through while the door is open; it
             // is re-enabled when the player leaves.
-            _boxcollider.gameObject.active = false;
+            _boxcollider.active = false;
             audio.clip = _door_open;
             audio.Play ();
         }
@@ -42,7 +42,7 @@ public class Door : MonoBehaviour
 		
         if (other.name == "Body") {
             _animation.CrossFade ("close");
-            _boxcollider.gameObject.active = true;
+            _boxcollider.active = true;
             audio.clip = _door_close;
             audio.Play ();
         }

@@ -47,7 +47,7 @@ public class EnemyRigidAI : MonoBehaviour
 	}
 	public void ApplyMovement()
 	{
-		Vector3 localMove = new Vector3((float)direction, 0, -0.5f);
+		Vector3 localMove = new Vector3(direction, 0, -0.5f);
 	}
 	void Update()
 	{

@@ -154,7 +154,7 @@ public class Items: MonoBehaviour
 	public Item GetItemByID (int i)
 	{
 		// Throws KeyNotFoundException for an ID that is not in the catalogue.
-		return (Item)itemsdictionary[i];
+		return itemsdictionary[i];
 	}
 	
 	public bool ItemExists (string itemname)
