@@ -47,8 +47,6 @@ public class ChestBar : MonoBehaviour {
         
         if (GameStateManager.InventoryOpen && PlayerData.Instance.ActiveChest != null) {
             _chestWindowRect = GUI.Window(CHEST_WINDOW_ID, new Rect(0, craftingWindowTop,  craftingWindowWidth,  craftingWindowHeight), ChestWindow, PlayerData.Instance.ActiveChest.name);
-            int statusHeight = (int)GUI.skin.GetStyle("box").CalcSize(new GUIContent("XSomeTextHereX")).y;
-            
         }
     }
     void ChestWindow(int id) {

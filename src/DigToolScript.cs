@@ -103,8 +103,7 @@ public class DigToolScript : MonoBehaviour
 
 		bool success = false;
 		Item currentItem = PlayerData.Instance.ActiveItem;
-        RaycastHit[] hits;
-        hits = Physics.RaycastAll(r);
+        RaycastHit[] hits = Physics.RaycastAll(r);
         Debug.Log("Dig Hits: " + hits.Length + " digPos: " + digPos);
 		for (int i = 0; i < hits.Length; i++)
         {
@@ -120,8 +119,7 @@ public class DigToolScript : MonoBehaviour
 					int damage = 1;
 					if (currentItem is Item_DigTool)
 					{
-						Item_DigTool itemDig = (Item_DigTool)currentItem;
-						damage = itemDig.Damage;
+						damage = ((Item_DigTool)currentItem).Damage;
 					}
 					if (currentItem is Item_Weapon)
 					{
@@ -201,7 +199,6 @@ public class DigToolScript : MonoBehaviour
 	/// </summary>
 	void DigMesh(RaycastHit hit)
 	{
-		MeshFilter filter = hit.collider.GetComponent<MeshFilter>();
 		MeshCollider collider = (MeshCollider)hit.collider;
 		Mesh mesh = collider.sharedMesh;
 		Vector3[] verts = mesh.vertices;
@@ -211,14 +208,14 @@ public class DigToolScript : MonoBehaviour
 		int quadVertCount = 24;
 		int hitVertIndex = hit.triangleIndex * 3;
 
-		int triOffSet = tris[hit.triangleIndex * 3];
+		int triOffSet = tris[hitVertIndex];
 
 		// Example: triangle 40 reads tris[120]; if that is 250, vertices 240 to 263 go. Triangle
 		// indices 108 to 143 go.
 		int quadStartIndex = (triOffSet / quadVertCount) * quadVertCount;
 		int quadEndIndex = quadStartIndex + quadVertCount;
 		int quadTriVertCount = 36;
-		int trisStartIndex = (hit.triangleIndex * 3 / quadTriVertCount) * quadTriVertCount;
+		int trisStartIndex = (hitVertIndex / quadTriVertCount) * quadTriVertCount;
 
 		int trisEndIndex = trisStartIndex + quadTriVertCount;
 

@@ -277,7 +277,7 @@ public class EnemyAI : MonoBehaviour
 		// Damage lands once per full attack clip, after which the clip is rewound.
 		if (attack.time >= attack.length)
 		{
-			playerTransform.GetComponent<Player>().AttackPlayer(damage);
+			player.AttackPlayer(damage);
 			attack.time = 0f;
 		}
 	}
@@ -310,7 +310,7 @@ public class EnemyAI : MonoBehaviour
 
 			if (attack.time >= attack.length)
 			{
-				playerTransform.GetComponent<Player>().AttackPlayer(10);
+				player.AttackPlayer(10);
 				attack.time = 0f;
 			}
 		}
@@ -346,8 +346,7 @@ public class EnemyAI : MonoBehaviour
 	bool IsBlocked()
 	{
 		// Side contact with no ceiling contact; under a ceiling a jump would not help.
-		bool blocked = ((collisionFlags & CollisionFlags.Sides) != 0 && (collisionFlags & CollisionFlags.Above) == 0);
-		return blocked;
+		return ((collisionFlags & CollisionFlags.Sides) != 0 && (collisionFlags & CollisionFlags.Above) == 0);
 	}
 	bool IsBlockedold1()
 	{

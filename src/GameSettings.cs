@@ -36,8 +36,7 @@ public static class GameSettings {
     }
     
     public static string GetPlayerName() {
-        string playerName = PlayerPrefs.GetString("Player Name");
-        return playerName;
+        return PlayerPrefs.GetString("Player Name");
     }
     
     public static void SavePlayerTime(float playerTime) {
@@ -45,8 +44,7 @@ public static class GameSettings {
     }
     
     public static float GetPlayerTime() {
-        float playerTime = PlayerPrefs.GetFloat("Player Time");
-        return playerTime;
+        return PlayerPrefs.GetFloat("Player Time");
     }
     
     public static string GetScores() {

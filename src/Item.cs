@@ -76,9 +76,7 @@ public class Item
         // Non-buildable item
 		get {
 			// Reloaded on every access; InstantiateGameObject reads this property several times.
-			GameObject _gameObject = (GameObject)Resources.Load ("Item/Mesh/" + _meshname);
-			
-			return _gameObject;
+			return (GameObject)Resources.Load ("Item/Mesh/" + _meshname);
 		}
     }
 

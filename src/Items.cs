@@ -117,9 +117,7 @@ public class Items: MonoBehaviour
 	{
 		// The query is deferred and re-evaluated each time it is enumerated, so it always reflects
 		// the current craft lists.
-		IEnumerable<Item> linq = itemsdictionary.Values.Where(i => i.CraftList != null);
-
-		return linq;
+		return itemsdictionary.Values.Where(i => i.CraftList != null);
     }
 
     public List<Item> CraftedItems {

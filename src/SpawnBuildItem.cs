@@ -31,9 +31,8 @@ public class SpawnBuildItem : MonoBehaviour
     {
         Debug.Log ("Spawn: " + thisTransform.name);
 
-        Items items = Items.instance;
         // An unknown name resolves to the ID 0 placeholder rather than failing.
-        Item item = items.GetItemByName (itemName);
+        Item item = Items.instance.GetItemByName (itemName);
         GameObject instance_of = item.InstantiateGameObject (thisTransform.position + spawnOffset, Quaternion.identity);
         // InstantiateGameObject returns null when the mesh prefab is missing.
         if (instance_of) {

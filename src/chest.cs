@@ -33,7 +33,7 @@ public class Chest : MonoBehaviour, IInventory
         if (_inventory[index].Qty == 0)
             return null;
         
-        return Items.instance.GetItemByID(itemID);	
+        return item;
     }
 
     /// <summary>
