@@ -108,7 +108,7 @@ public class ActionBar : MonoBehaviour
 				if (GUI.Button(rect, new GUIContent(PlayerData.Instance.InventoryItemQty(index).ToString(), texture, index.ToString())))
 				{
 					player.HoldItem(item);
-					PlayerData.Instance.InventoryActiveSlot = (i + (j * actionbarwidth));
+					PlayerData.Instance.InventoryActiveSlot = index;
 					Debug.Log("Active Slot:" + PlayerData.Instance.InventoryActiveSlot);
 					GameStateManager.Dragging = false;
 				}

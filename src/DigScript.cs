@@ -43,7 +43,7 @@ public class DigScript : MonoBehaviour {
 				Debug.Log("ColorAlpha:" + renderer.material.color.a);
 			}else{
 				renderer.material.mainTexture =(Texture) Resources.Load("Textures/cracks");
-				renderer.material.mainTextureScale = new Vector2(1f/numFrames,1f);
+				renderer.material.mainTextureScale = new Vector2(_size,1f);
 				renderer.material.mainTextureOffset = new Vector2(_offset* _size,0);
 			}
 		}else{
@@ -64,7 +64,7 @@ public class DigScript : MonoBehaviour {
 						mats[0] = meshRenderer.material;
 						mats[1]= (Material)Resources.Load("Materials/matCracks");
 						meshRenderer.materials=mats;
-						meshRenderer.materials[1].mainTextureScale = new Vector2(1f/numFrames,1f);
+						meshRenderer.materials[1].mainTextureScale = new Vector2(_size,1f);
 
 					}
 					meshRenderer.materials[1].mainTextureOffset = new Vector2(_offset*_size,0);
