@@ -124,29 +124,29 @@ public class ActionBar : MonoBehaviour
 	{
 		// Cleared on every call; the next MouseDrag event at the top of OnGUI sets it again.
 		GameStateManager.Dragging = false;
-        ItemQty[] Inventory;
+        ItemQty[] inventory;
         if (GameStateManager.SourceIsActiveChest)
         {
-            Inventory = PlayerData.Instance.ActiveChest.Inventory;
+            inventory = PlayerData.Instance.ActiveChest.Inventory;
         }
         else
         {
-            Inventory = PlayerData.Instance.Inventory;
+            inventory = PlayerData.Instance.Inventory;
         }
 		// The same index from a chest is a different array, so it is allowed.
 		if (sourceindex == destinationindex && !GameStateManager.SourceIsActiveChest)
 		{
 			return false;
 		}
-        if (Inventory[sourceindex] == null)
+        if (inventory[sourceindex] == null)
         {
             return false;
         }
 		if (PlayerData.Instance.Inventory[destinationindex] == null)
 		{
             Debug.Log("Moving:" + sourceindex + " to " + destinationindex + " sourceChest: " + GameStateManager.SourceIsActiveChest);
-			PlayerData.Instance.Inventory[destinationindex] = Inventory[sourceindex];
-            Inventory[sourceindex] = null;
+			PlayerData.Instance.Inventory[destinationindex] = inventory[sourceindex];
+            inventory[sourceindex] = null;
 			return true;
 		}
 		return false;
